@@ -22,7 +22,7 @@ public class Eyeball : MonoBehaviour
 
     void Update ()
     {
-        if(KGameManager.CurrStatus == KGameManager.GameStatusEnum.N_IN_GAME && targetList.Count > 0)
+        if(KGameManager.CurrStatus == KGameManager.GameStatusEnum.Game && targetList.Count > 0)
         {
             // The nearest target is found only every DistanceUpdateFrame frames. In between, _dis
             // and _target keep their last values.

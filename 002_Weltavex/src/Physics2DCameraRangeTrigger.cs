@@ -8,11 +8,11 @@ public class Physics2DCameraRangeTrigger: Physics2DTrigger
     public static Action TriggerExitPlayerAction;
 
     /// <summary>
-    /// Exits only count during Level status and only for objects on layer 8.
+    /// Exits only count during Game status and only for objects on layer 8.
     /// </summary>
     private void OnTriggerExit2D(Collider2D other)
     {
-        if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Level)
+        if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Game)
         {
             if (other.gameObject.layer == 8)
             {
@@ -20,13 +20,13 @@ public class Physics2DCameraRangeTrigger: Physics2DTrigger
                 {
                     TriggerExitPlayerAction();
                 }
-                // The status is checked again after outCameraDelay because it may have left Level
+                // The status is checked again after outCameraDelay because it may have left Game
                 // in the meantime. Only then does leaving count as a win.
                 WTimerManager.AddTimer(Physics2DManagerAlias.Settings.outCameraDelay, () =>
                 {
-                    if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Level)
+                    if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Game)
                     {
-                        KGameManager.ChangeStatus(KGameManager.GameStatusEnum.Win);
+                        KGameManager.ChangeStatus(KGameManager.GameStatusEnum.GameWin);
                     }
                 }, this);
             }

@@ -158,7 +158,7 @@ public class Physics2DLevel : MonoBehaviour {
                         player = Physics2DLevel.NewObject<Physics2DPlayer>();
                         player.transform.position = trans.position;
                         player.Init(this);
-                        KGameManager.ChangeStatus(KGameManager.GameStatusEnum.PlayerBorn);
+                        KGameManager.ChangeStatus(KGameManager.GameStatusEnum.Game);
                     } catch (Exception e) {
                         // If spawning fails part way, the half-built player is removed so a stray
                         // body is not left behind.

@@ -74,7 +74,7 @@ public class Physics2DManager : SerializedMonoBehaviour {
     }
     public static void RestartLevel() {
         CleanLevels();
-        KGameManager.ChangeStatus(KGameManager.GameStatusEnum.Game);
+        KGameManager.ChangeStatus(KGameManager.GameStatusEnum.GameLoading);
     }
     public static void SetSavePoint(bool useCoin = true) {
         DataSaver.SaveLevel(LevelListIndex, _LevelIndex, useCoin);
@@ -82,20 +82,20 @@ public class Physics2DManager : SerializedMonoBehaviour {
     public static void TargetTriggered() {
         Physics2DLevel.CurrLevel.EndInit();
         // More levels remain: the next one is entered after the gate animation plus one second,
-        // and physics is paused through LevelChange meanwhile.
+        // and physics is paused through Transition meanwhile.
         if (_LevelIndex < Instance._levelArr.Count - 1) {
             WTimerManager.AddTimer(Settings.playerEnterGateDuration + 1, delegate {
                 _LevelIndex++;
                 Instance.SetLevel();
             }, Instance);
-            KGameManager.ChangeStatus(KGameManager.GameStatusEnum.LevelChange);
+            KGameManager.ChangeStatus(KGameManager.GameStatusEnum.Transition);
         } else {
             if (LevelListIndex < Instance.levelData.levelListList.Count - 1) {
                 // Finishing the last level unlocks the next list at its first level, without
                 // spending coins.
                 DataSaver.SaveLevel(LevelListIndex + 1, 0, false);
             }
-            KGameManager.ChangeStatus(KGameManager.GameStatusEnum.LevelComplete);
+            KGameManager.ChangeStatus(KGameManager.GameStatusEnum.GameWin);
         }
     }
 
@@ -116,11 +116,11 @@ public class Physics2DManager : SerializedMonoBehaviour {
 
     private void GameStatusChanged() {
         switch (KGameManager.CurrStatus) {
-            case KGameManager.GameStatusEnum.Main:
+            case KGameManager.GameStatusEnum.MainUI:
                 Physics2D.gravity = Vector3.down * Settings.gravity;
                 Physics2D.autoSimulation = true;
                 break;
-            case KGameManager.GameStatusEnum.Game:
+            case KGameManager.GameStatusEnum.GameLoading:
                 Physics2D.autoSimulation = false;
                 _playerSetting = Settings.playerDic[Settings.playerType];
                 // Arenas are stacked upward and touch edge to edge. With radius × borderWidth of 5
@@ -148,10 +148,10 @@ public class Physics2DManager : SerializedMonoBehaviour {
                 }
                 SetLevel();
                 break;
-            case KGameManager.GameStatusEnum.LevelChange:
+            case KGameManager.GameStatusEnum.Transition:
                 Physics2D.autoSimulation = false;
                 break;
-            case KGameManager.GameStatusEnum.PlayerBorn:
+            case KGameManager.GameStatusEnum.Game:
                 // Vector2.one marks "no saved gravity", so a fresh spawn uses normal downward
                 // gravity and a resume restores the paused value.
                 if (_pauseGravity == Vector2.one) {
@@ -165,11 +165,11 @@ public class Physics2DManager : SerializedMonoBehaviour {
                 Physics2D.autoSimulation = false;
                 _pauseGravity = Physics2D.gravity;
                 break;
-            case KGameManager.GameStatusEnum.Result:
+            case KGameManager.GameStatusEnum.GameEndClean:
                 // The sentinel is reset so the next game starts with default gravity.
                 _pauseGravity = Vector2.one;
                 CleanLevels();
-                KGameManager.ChangeStatus(KGameManager.GameStatusEnum.Main);
+                KGameManager.ChangeStatus(KGameManager.GameStatusEnum.MainUI);
                 break;
         }
     }

@@ -974,7 +974,7 @@ public class Physics2DObject : MonoBehaviour
                     {
                         WTimerManager.AddTimer(ghostInterval, () =>
                         {
-                            if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Gaming)
+                            if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Game)
                             {
                                 VisableChange(!_visable);
                             }

@@ -223,7 +223,7 @@ public class Physics2DPlayer : Physics2DObject
     /// </summary>
     private void TriggeredEnemyCollision()
     {
-        KGameManager.ChangeStatus(KGameManager.GameStatusEnum.Lose);
+        KGameManager.ChangeStatus(KGameManager.GameStatusEnum.GameLose);
 
         Unbind();
         
@@ -279,7 +279,7 @@ public class Physics2DPlayer : Physics2DObject
 
     private void OnCollisionEnter2D(Collision2D col)
     {
-        if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.GamePlay)
+        if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Game)
         {
             CheckCollision(col);
         }

@@ -19,10 +19,10 @@ public class Physics2DTrigger : MonoBehaviour
         if (needPlayer)
         {
             // Layer 8 is the player layer.
-            return KGameManager.CurrStatus == KGameManager.GameStatusEnum.GamePlay && go.layer == 8;
+            return KGameManager.CurrStatus == KGameManager.GameStatusEnum.Game && go.layer == 8;
         }
 
-        return KGameManager.CurrStatus == KGameManager.GameStatusEnum.GamePlay;
+        return KGameManager.CurrStatus == KGameManager.GameStatusEnum.Game;
     }
 
     public virtual void Clean(Physics2DObject obj)
@@ -32,7 +32,7 @@ public class Physics2DTrigger : MonoBehaviour
 
     public bool CanCheck(GameObject go, bool needPlayer = true)
     {
-        if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.GamePlay)
+        if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Game)
         {
             // A cooldown of 0 disables the wait. Otherwise a trigger is accepted only after the
             // cooldown has passed since the last Trigger call.
@@ -58,7 +58,7 @@ public class Physics2DTrigger : MonoBehaviour
     
     public bool CanCheckWithoutTS(GameObject go, bool needPlayer = true)
     {
-        if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.GamePlay)
+        if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Game)
         {
             if (!needPlayer || (needPlayer && go.layer == 8))
             {

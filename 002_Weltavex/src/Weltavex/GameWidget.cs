@@ -86,8 +86,8 @@ namespace Weltavex
         {
             switch (KGameManager.CurrStatus)
             {
-                case KGameManager.GameStatusEnum.StartLevel:
-                case KGameManager.GameStatusEnum.InLevel:
+                case KGameManager.GameStatusEnum.GameLoading:
+                case KGameManager.GameStatusEnum.Game:
 
                     // Both indexes are zero based; list 0, level 2 shows "1 -3".
                     levelText.text = (Physics2DManager.LevelListIndex + 1) + " -" + (Physics2DManager.LevelIndex + 1);
@@ -99,9 +99,9 @@ namespace Weltavex
 
         private void PauseButtonClicked()
         {
-            if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.InLevel)
+            if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Game)
             {
-                KGameManager.ChangeStatus(KGameManager.GameStatusEnum.PauseLevel);
+                KGameManager.ChangeStatus(KGameManager.GameStatusEnum.Pause);
                 SoundManager.PlayButtonClick();
             }
         }
@@ -119,7 +119,7 @@ namespace Weltavex
 
         private void Update()
         {
-            if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.InLevel && !DataSaver.ControlGuide)
+            if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Game && !DataSaver.ControlGuide)
             {
                 // Once the player tilts the level more than 30 degrees the guide counts as learned
                 // and is never shown again. localEulerAngles is in 0 to 360, so a small negative

@@ -138,7 +138,7 @@ namespace Weltavex
 
         private void StartButtonClicked()
         {
-            KGameManager.ChangeStatus(KGameManager.GameStatusEnum.Index);
+            KGameManager.ChangeStatus(KGameManager.GameStatusEnum.MainUI);
             SoundManager.PlayButtonClick();
         }
 

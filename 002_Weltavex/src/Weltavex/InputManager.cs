@@ -177,15 +177,15 @@ namespace Weltavex {
         /// 游戏状态变化
         /// </summary>
         private void GameStatusChangeHandler() {
-            // Every listed status hides the input area, Playing included; other statuses leave it
+            // Every listed status hides the input area, Game included; other statuses leave it
             // as it is.
             switch (KGameManager.CurrStatus) {
-                case KGameManager.GameStatusEnum.FreeStop:
-                case KGameManager.GameStatusEnum.End:
-                case KGameManager.GameStatusEnum.Pass:
+                case KGameManager.GameStatusEnum.Transition:
+                case KGameManager.GameStatusEnum.GameLose:
+                case KGameManager.GameStatusEnum.GameWin:
                     area.gameObject.SetActive(false);
                     break;
-                case KGameManager.GameStatusEnum.Playing:
+                case KGameManager.GameStatusEnum.Game:
                     area.gameObject.SetActive(false);
                     break;
             }
@@ -211,7 +211,7 @@ namespace Weltavex {
         /// 处理输入
         /// </summary>
         void Update() {
-            if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Playing) {
+            if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Game) {
                 Vector2 deltaPos = Vector2.zero;
                 Vector2 pos = Vector2.zero;
 

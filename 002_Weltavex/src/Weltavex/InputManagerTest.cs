@@ -73,7 +73,7 @@ namespace Weltavex {
         /// </summary>
         /// <param name="data"></param>
         private void DragHandler(WDragData data) {
-            if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Playing && data.inputDataDic.ContainsKey(0)) {
+            if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Game && data.inputDataDic.ContainsKey(0)) {
                 //输入开始
                 if (!_inputFlag) {
                     _inputFlag = true;
@@ -107,7 +107,7 @@ namespace Weltavex {
                     _lastInputPos = _inputPos;
                 }
             }
-            // Checked even outside Playing, so a drag that ends after the status changes still
+            // Checked even outside Game, so a drag that ends after the status changes still
             // restores the angular drag.
             if (data.inputEnd && _inputFlag) {
                 _inputFlag = false;
@@ -120,14 +120,14 @@ namespace Weltavex {
         /// </summary>
         private void GameStatusChangeHandler() {
             switch (KGameManager.CurrStatus) {
-                case KGameManager.GameStatusEnum.End:
-                case KGameManager.GameStatusEnum.FreeStop:
-                    // The input body is reset at End and FreeStop, so the next round starts from
+                case KGameManager.GameStatusEnum.GameLose:
+                case KGameManager.GameStatusEnum.Transition:
+                    // The input body is reset at GameLose and Transition, so the next round starts from
                     // zero rotation.
                     _Rig2d.rotation = 0;
                     _Rig2d.angularVelocity = 0;
                     break;
-                case KGameManager.GameStatusEnum.Playing:
+                case KGameManager.GameStatusEnum.Game:
                     _inputTS = Time.realtimeSinceStartup;
                     break;
             }
@@ -154,10 +154,10 @@ namespace Weltavex {
                 _distancePX = stayDistance * Screen.dpi;
             }
             //跟随输入刚体旋转，并限制差值
-            if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Playing && !KUtils.IsNull(Physics2DLevel.CurrLevel.baseR2D)) {
+            if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Game && !KUtils.IsNull(Physics2DLevel.CurrLevel.baseR2D)) {
                 // How far the input body leads the level, in degrees.
                 _inputDiff = _Rig2d.rotation - Physics2DLevel.CurrLevel.baseR2D.rotation;
-                // Scaled from 0 to 1 over the first second after input or Playing starts, so the
+                // Scaled from 0 to 1 over the first second after input or Game starts, so the
                 // level does not jump to catch up.
                 _inputDiff *= Mathf.Clamp01(Time.realtimeSinceStartup - _inputTS);
                 // The lead is limited to ±rotateLimit per physics step, and the input body is

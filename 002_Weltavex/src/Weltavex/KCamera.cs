@@ -89,12 +89,12 @@ namespace Weltavex {
         /// </summary>
         private void GameStatusChangeHandler() {
             switch (KGameManager.CurrStatus) {
-                case KGameManager.GameStatusEnum.Playing:
+                case KGameManager.GameStatusEnum.Game:
                     _followFlag = true;
                     break;
-                case KGameManager.GameStatusEnum.Ready:
+                case KGameManager.GameStatusEnum.MainUI:
                     _followFlag = false;
-                    // Ready snaps the camera to the fixed menu position and stops following.
+                    // MainUI snaps the camera to the fixed menu position and stops following.
                     transform.position = uiPos;
                     break;
             }
@@ -118,9 +118,9 @@ namespace Weltavex {
         }
 
         void FixedUpdate() {
-            // Follows while Playing with following enabled, and always in CameraOut, whatever the
+            // Follows while in Game with following enabled, and always in GameLose, whatever the
             // flag.
-            if (target != null && ((_followFlag && KGameManager.CurrStatus == KGameManager.GameStatusEnum.Playing) || KGameManager.CurrStatus == KGameManager.GameStatusEnum.CameraOut)) {
+            if (target != null && ((_followFlag && KGameManager.CurrStatus == KGameManager.GameStatusEnum.Game) || KGameManager.CurrStatus == KGameManager.GameStatusEnum.GameLose)) {
                 // Exponential smoothing per physics step: each step covers 30% of the gap in x and
                 // 10% in y, so the vertical follow is softer.
                 _x = Mathf.Lerp(_x, target.position.x, xFactor);

@@ -214,7 +214,7 @@ namespace Weltavex
             {
                 Physics2DManager.LevelListIndex = i;
                 Close();
-                WTimerManager.AddTimer(moveDuration, () => { KGameManager.ChangeStatus(KGameManager.GameStatusEnum.StartLevel); }, this);
+                WTimerManager.AddTimer(moveDuration, () => { KGameManager.ChangeStatus(KGameManager.GameStatusEnum.GameLoading); }, this);
                 SoundManager.PlayButtonClick();
             }
         }

@@ -53,6 +53,7 @@ namespace Weltavex {
                 parent = child;
             }
             _handTrans = obj.meshGO.transform;
+            _handTrans.GetComponent<FollowerHand>().Init(obj.animState);
             // The hand mesh is moved to the end of the chain so the IK drives it.
             KTransform.ChangeTransform(_handTrans, _offset, Vector3.zero, Vector3.one, parent, true);
             _ccd.solver.AddBone(_handTrans);
@@ -101,7 +102,7 @@ namespace Weltavex {
         }
 
         void Update() {
-            if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Playing && _player != null) {
+            if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Game && _player != null) {
                 Vector3 dir = (_player.position - _target.position).normalized;
                 // The speed ramps linearly from followerStartSpeed of full to full speed over (1 -
                 // followerStartSpeed) seconds. Example: with 0.3 it starts at 30% and reaches full

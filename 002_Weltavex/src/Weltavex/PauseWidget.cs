@@ -4,8 +4,8 @@ using UnityEngine.UI;
 namespace Weltavex
 {
     /// <summary>
-    /// The pause screen follows game status: it opens on Pause and closes on LevelStart, Level or
-    /// MainMenu.
+    /// The pause screen follows game status: it opens on Pause and closes on GameLoading, Game or
+    /// GameEndClean.
     /// </summary>
     public class PauseWidget : KWidget
     {
@@ -55,13 +55,13 @@ namespace Weltavex
         {
             // Resuming goes through a status change, and the handler below closes this widget on
             // Level.
-            KGameManager.ChangeStatus(KGameManager.GameStatusEnum.Level);
+            KGameManager.ChangeStatus(KGameManager.GameStatusEnum.Game);
             SoundManager.PlayButtonClick();
         }
 
         private void ExitButtonClicked()
         {
-            KGameManager.ChangeStatus(KGameManager.GameStatusEnum.MainMenu);
+            KGameManager.ChangeStatus(KGameManager.GameStatusEnum.GameEndClean);
             SoundManager.PlayButtonClick();
         }
 
@@ -73,9 +73,9 @@ namespace Weltavex
                 case KGameManager.GameStatusEnum.Pause:
                     Open();
                     break;
-                case KGameManager.GameStatusEnum.LevelStart:
-                case KGameManager.GameStatusEnum.Level:
-                case KGameManager.GameStatusEnum.MainMenu:
+                case KGameManager.GameStatusEnum.GameLoading:
+                case KGameManager.GameStatusEnum.Game:
+                case KGameManager.GameStatusEnum.GameEndClean:
                     Close();
                     break;
             }

@@ -42,7 +42,7 @@ namespace Weltavex
         private void OnCollisionEnter2D(Collision2D col)
         {
             // Collisions outside gameplay are ignored.
-            if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.GamePlay)
+            if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Game)
             {
                 _player.CheckCollision(col);
                 _player.ChildCollisionEnter(col);
@@ -53,7 +53,7 @@ namespace Weltavex
         {
             // Exits outside gameplay are dropped, so a joint can stay in the player's collision
             // list until a later exit during gameplay.
-            if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.GamePlay)
+            if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Game)
             {
                 _player.ChildCollisionExit(col);
             }

@@ -20,8 +20,8 @@ namespace Weltavex
         public static void PlayUIMusic()
         {
             var ao = AudioController.GetCurrentMusic();
-            // Restarts UI music only when a different track is playing, so moving between Menu and
-            // Victory does not restart it.
+            // Restarts UI music only when a different track is playing, so moving between MainUI and
+            // Loading does not restart it.
             if (ao == null || ao.audioID != "UI")
             {
                 AudioController.PlayMusic("UI");
@@ -128,14 +128,14 @@ namespace Weltavex
         {
             switch (KGameManager.CurrStatus)
             {
-                case KGameManager.GameStatusEnum.Menu:
-                case KGameManager.GameStatusEnum.Victory:
+                case KGameManager.GameStatusEnum.MainUI:
+                case KGameManager.GameStatusEnum.Loading:
                     PlayUIMusic();
                     break;
                 case KGameManager.GameStatusEnum.Game:
                     PlayGameMusic();
                     break;
-                case KGameManager.GameStatusEnum.Win:
+                case KGameManager.GameStatusEnum.GameWin:
                     // Win music waits until the gate-entry tween and the one-second cleanup delay
                     // are over.
                     WTimerManager.AddTimer(Physics2DManager.Settings.playerEnterGateDuration + 1, () =>
@@ -143,7 +143,7 @@ namespace Weltavex
                         PlayWinMusic();
                     }, this);
                     break;
-                case KGameManager.GameStatusEnum.Lose:
+                case KGameManager.GameStatusEnum.GameLose:
                     PlayLoseMusic();
                     break;
             }

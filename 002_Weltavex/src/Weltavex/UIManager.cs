@@ -83,34 +83,34 @@ namespace Weltavex
         }
 
         /// <summary>
-        /// This runs on every game status change. Win and Lose open their screens only after
+        /// This runs on every game status change. GameWin and GameLose open their screens only after
         /// playerEnterGateDuration plus 1 s, or after endDuration.
         /// </summary>
         private void GameStatusChanged()
         {
             switch (KGameManager.CurrStatus)
             {
-                case KGameManager.GameStatusEnum.Index:
+                case KGameManager.GameStatusEnum.Loading:
                     IndexWidget.Instance.Open(0);
                     break;
-                case KGameManager.GameStatusEnum.Character:
+                case KGameManager.GameStatusEnum.MainUI:
                     // A duration of 0 swaps the screens at once.
                     GameWidget.Instance.Close(0);
                     IndexWidget.Instance.Close(0);
                     CharacterWidget.Instance.Open(0);
                     break;
-                case KGameManager.GameStatusEnum.LevelStart:
+                case KGameManager.GameStatusEnum.GameLoading:
                     break;
-                case KGameManager.GameStatusEnum.Level:
+                case KGameManager.GameStatusEnum.Game:
                     GameWidget.Instance.Open();
                     break;
-                case KGameManager.GameStatusEnum.Win:
+                case KGameManager.GameStatusEnum.GameWin:
                     WTimerManager.AddTimer(Physics2DManager.Settings.playerEnterGateDuration +1, () =>
                     {
                         WinWidget.Instance.Open();
                     }, this);
                     break;
-                case KGameManager.GameStatusEnum.Lose:
+                case KGameManager.GameStatusEnum.GameLose:
                     WTimerManager.AddTimer(Physics2DManager.Settings.endDuration, () =>
                     {
                         LoseWidget.Instance.Open();
@@ -137,7 +137,7 @@ namespace Weltavex
             // change.
             WTimerManager.AddTimer(0.1f, () =>
             {
-                KGameManager.ChangeStatus(KGameManager.GameStatusEnum.Index);
+                KGameManager.ChangeStatus(KGameManager.GameStatusEnum.Loading);
             }, this);
         }
 

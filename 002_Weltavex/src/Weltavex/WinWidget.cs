@@ -79,7 +79,7 @@ namespace Weltavex
         private void ExitButtonClicked()
         {
             Close();
-            KGameManager.ChangeStatus(KGameManager.GameStatusEnum.MainMenu);
+            KGameManager.ChangeStatus(KGameManager.GameStatusEnum.GameEndClean);
             SoundManager.PlayButtonClick();
         }
 
