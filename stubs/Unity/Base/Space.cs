@@ -1,0 +1,9 @@
+// Stand-in for Unity's Space (UnityEngine): coordinate space for Transform.Translate/Rotate.
+namespace UnityEngine
+{
+    public enum Space
+    {
+        World = 0,
+        Self = 1
+    }
+}
