@@ -61,6 +61,8 @@ namespace UnityEngine
     {
         private Vector2 _velocity;
         private float _angularVelocity;
+        private Vector2 _force;
+        private float _torque;
         private float _rotation;
         private float _writtenZ;
         private bool _hasZ;
@@ -126,12 +128,15 @@ namespace UnityEngine
             {
                 return;
             }
-            Vector2 dv = force / mass;
+            // An impulse changes the velocity at once; a force waits for the next physics step.
             if (mode == ForceMode2D.Force)
             {
-                dv *= Time.fixedDeltaTime;
+                _force += force;
             }
-            _velocity += dv;
+            else
+            {
+                _velocity += force / mass;
+            }
         }
 
         public void AddTorque(float torque)
@@ -140,11 +145,15 @@ namespace UnityEngine
             {
                 return;
             }
-            _angularVelocity += torque / mass;
+            _torque += torque;
         }
 
         internal void Integrate(float dt)
         {
+            _velocity += _force / mass * dt;
+            _angularVelocity += _torque / mass;
+            _force = Vector2.zero;
+            _torque = 0f;
             _velocity *= 1f / (1f + drag * dt);
             _angularVelocity *= 1f / (1f + angularDrag * dt);
             transform.position += (Vector3)(_velocity * dt);
