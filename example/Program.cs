@@ -319,6 +319,9 @@ static class Program
         Console.WriteLine("guide: " + (DataSaver.ControlGuide ? "learned" : "not learned") + ", finger " + (GameWidget.Instance.finger.activeSelf ? "shown" : "hidden"));
         Console.WriteLine("physics: " + (Physics2D.autoSimulation ? "on" : "off"));
         Console.WriteLine("camera: " + V(Camera.main.transform.position));
+        Console.WriteLine("lights: " + IndexWidget.Instance.lightParent.GetComponentsInChildren<Transform>().Count(t => t != IndexWidget.Instance.lightParent));
+        Console.WriteLine("flowline: " + Scene.FlowLine.positionCount + " points, width " + Scene.FlowLine.widthCurve.Evaluate(0).ToString("0.000", CultureInfo.InvariantCulture));
+        Console.WriteLine("flowline1: " + Scene.FlowLine1.positionCount + " points, first at " + V(Scene.FlowLine1.GetPosition(0)));
         var level = Physics2DLevel.CurrLevel;
         if (level == null)
         {
@@ -343,8 +346,6 @@ static class Program
             Console.WriteLine("object " + obj.name + ": " + V(obj.transform.position) + (moved ? ", mesh at " + V(obj.meshGO.transform.position) : "")
                 + (effector != null ? ", " + effector.GetType().Name : "") + (obj.col2D != null && !obj.col2D.enabled ? ", hidden" : ""));
         }
-        Console.WriteLine("flowline: " + Scene.FlowLine.positionCount + " points, width " + Scene.FlowLine.widthCurve.Evaluate(0).ToString("0.000", CultureInfo.InvariantCulture));
-        Console.WriteLine("flowline1: " + Scene.FlowLine1.positionCount + " points, first at " + V(Scene.FlowLine1.GetPosition(0)));
     }
 
     static IEnumerable<Transform> Walk(Transform t)
