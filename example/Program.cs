@@ -319,6 +319,8 @@ static class Program
         Console.WriteLine("guide: " + (DataSaver.ControlGuide ? "learned" : "not learned") + ", finger " + (GameWidget.Instance.finger.activeSelf ? "shown" : "hidden"));
         Console.WriteLine("physics: " + (Physics2D.autoSimulation ? "on" : "off"));
         Console.WriteLine("camera: " + V(Camera.main.transform.position));
+        var path = Find(Scene.Canvas, "Line").GetComponent<LineRenderer>().colorGradient.colorKeys;
+        Console.WriteLine("path: lit to " + path[1].time.ToString("0.00", CultureInfo.InvariantCulture));
         Console.WriteLine("lights: " + IndexWidget.Instance.lightParent.GetComponentsInChildren<Transform>().Count(t => t != IndexWidget.Instance.lightParent));
         Console.WriteLine("flowline: " + Scene.FlowLine.positionCount + " points, width " + Scene.FlowLine.widthCurve.Evaluate(0).ToString("0.000", CultureInfo.InvariantCulture));
         Console.WriteLine("flowline1: " + Scene.FlowLine1.positionCount + " points, first at " + V(Scene.FlowLine1.GetPosition(0)));

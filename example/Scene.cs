@@ -68,10 +68,13 @@ static class Scene
         var press = Ui("KUGUIButton", Canvas).AddComponent<KUGUIButton>();
         press.onPress.AddListener(() => Presses++);
         press.onPressEnd.AddListener(() => PressEnds++);
-        var setLanguage = Btn("SetLanguage", Canvas);
-        var apply = setLanguage.gameObject.AddComponent<SetLanguage>();
-        apply._Language = "Chinese";
-        setLanguage.onClick.AddListener(apply.ApplyLanguage);
+        foreach (var language in new[] { "Chinese", "Klingon" })
+        {
+            var setLanguage = Btn("SetLanguage" + language, Canvas);
+            var apply = setLanguage.gameObject.AddComponent<SetLanguage>();
+            apply._Language = language;
+            setLanguage.onClick.AddListener(apply.ApplyLanguage);
+        }
         var dropdown = Ui("SetLanguageDropdown", Canvas);
         Dropdown = dropdown.AddComponent<Dropdown>();
         dropdown.AddComponent<SetLanguageDropdown>();
