@@ -5,8 +5,8 @@ using UnityEngine;
 namespace Weltavex
 {
     /// <summary>
-    /// What a drag handler gets each frame: the pointer positions by index, and inputEnd on the
-    /// frame the pointer comes up.
+    /// What a drag handler gets each frame: the pointer positions by index while it is down, and
+    /// inputEnd, with no position, on the frame it comes up.
     /// </summary>
     public class WDragData
     {
@@ -56,7 +56,8 @@ namespace Weltavex
         {
             T data = new T();
             data.inputEnd = inputEnd;
-            if (_PointerCount > 0)
+            // The pointer is up on the end call, so it carries no position.
+            if (!inputEnd && _PointerCount > 0)
             {
                 data.inputDataDic.Add(0, new WDragData.InputData { pos = _lastPos });
             }
