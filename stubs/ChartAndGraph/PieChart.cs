@@ -64,11 +64,5 @@ namespace ChartAndGraph
             _materials[category] = material;
         }
 
-        public ChartDynamicMaterial GetMaterial(string category)
-        {
-            ChartDynamicMaterial material;
-            _materials.TryGetValue(category, out material);
-            return material;
-        }
     }
 }

@@ -10,11 +10,6 @@ namespace UnityEngine
             Write("log", message);
         }
 
-        public static void LogWarning(object message)
-        {
-            Write("warning", message);
-        }
-
         public static void LogError(object message)
         {
             Write("error", message);

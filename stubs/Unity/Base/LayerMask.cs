@@ -31,9 +31,5 @@ namespace UnityEngine
             return -1;
         }
 
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < Names.Length && Names[layer] != null ? Names[layer] : "";
-        }
     }
 }

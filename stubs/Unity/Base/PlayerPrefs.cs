@@ -46,11 +46,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static bool HasKey(string key)
-        {
-            return Prefs().ContainsKey(key);
-        }
-
         public static void DeleteKey(string key)
         {
             if (Prefs().Remove(key))

@@ -5,11 +5,6 @@ namespace UnityEngine
     {
         private static System.Random _rng = new System.Random();
 
-        public static void InitState(int seed)
-        {
-            _rng = new System.Random(seed);
-        }
-
         // 0..1, both ends included (as in Unity).
         public static float value
         {

@@ -91,11 +91,6 @@ namespace UnityEngine
             return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
         }
 
-        public static Vector2 Scale(Vector2 a, Vector2 b)
-        {
-            return new Vector2(a.x * b.x, a.y * b.y);
-        }
-
         // Unsigned angle in degrees (0..180).
         public static float Angle(Vector2 from, Vector2 to)
         {

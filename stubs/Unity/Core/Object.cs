@@ -43,11 +43,6 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID()
-        {
-            return m_InstanceID;
-        }
-
         public override string ToString()
         {
             return IsAlive(this) ? name + " (" + GetType().FullName + ")" : "null";

@@ -150,11 +150,6 @@ namespace UnityEngine
             s_Updaters.Add(update);
         }
 
-        public static void RemoveUpdater(Action update)
-        {
-            s_Updaters.Remove(update);
-        }
-
         // ---- components and messages ----
 
         internal static Component CreateComponent(GameObject go, Type type)

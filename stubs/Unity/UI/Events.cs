@@ -18,11 +18,6 @@ namespace UnityEngine.Events
         {
         }
 
-        public void RemoveAllListeners()
-        {
-            _calls.Clear();
-        }
-
         protected void AddCall(Delegate call)
         {
             _calls.Add(call);

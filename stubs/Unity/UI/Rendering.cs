@@ -116,15 +116,6 @@ namespace UnityEngine
             _textureScales[Shader.PropertyToID(name)] = value;
         }
 
-        public Vector2 GetTextureScale(string name)
-        {
-            Vector2 value;
-            if (!_textureScales.TryGetValue(Shader.PropertyToID(name), out value))
-            {
-                value = new Vector2(1f, 1f);
-            }
-            return value;
-        }
     }
 
     public sealed class MaterialPropertyBlock
@@ -259,13 +250,6 @@ namespace UnityEngine
         public void SetPositions(Vector3[] positions)
         {
             System.Array.Copy(positions, _positions, System.Math.Min(positions.Length, _positions.Length));
-        }
-
-        public int GetPositions(Vector3[] positions)
-        {
-            int count = System.Math.Min(positions.Length, _positions.Length);
-            System.Array.Copy(_positions, positions, count);
-            return count;
         }
 
         public AnimationCurve widthCurve

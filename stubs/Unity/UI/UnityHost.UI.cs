@@ -54,18 +54,6 @@ namespace UnityEngine
             }
         }
 
-        // The state last passed to Animator.Play (its name when known), or null if none.
-        public static string AnimatorState(Animator animator)
-        {
-            return animator.StateName;
-        }
-
-        // The normalized time last passed to Animator.Play (negative infinity: not given).
-        public static float AnimatorTime(Animator animator)
-        {
-            return animator.NormalizedTime;
-        }
-
         // Like Unity's event system, only enabled components on active objects receive events.
         private static T[] Handlers<T>(GameObject go)
         {
