@@ -103,21 +103,24 @@ public class ArenaJobs
     [Fact]
     public void ArenaObjectsBuiltAsSet()
     {
-        string o = Game("show", "wait 1", "show", "touch Rope19_2", "touch Ring");
+        string o = Game("show", "wait 1", "show", "touch Rope19_2", "touch Ring", "touch Ring Head 5");
         InOrder(o, "object Ghost: -1.00, -3.00\n", "object Mover: 3.00, 1.37", "object Wind: -3.00, 3.00, AreaEffector2D",
             "object Hole: 3.00, -3.00, PointEffector2D", "object Conveyor: 0.00, -1.00, SurfaceEffector2D",
-            "object Ghost: -1.00, -3.00, hidden", "object Mover: 3.00, 2.63");
+            "object Ghost: -1.00, -3.00, hidden", "object Mover: 3.00, 2.63", "[sound] ToySqueak");
         Assert.DoesNotContain("no: ", o);
     }
 
     [Fact]
     public void Pause()
     {
+        // The paused gravity comes back on close only; the next arena and a restart begin with normal gravity.
         string o = Game("touch Gravity", "click pauseButton", "show", "click closeButton", "show", "touch Target", "wait 3",
-            "click pauseButton", "click restartButton", "wait 3", "click pauseButton", "click exitButton");
+            "click pauseButton", "click restartButton", "wait 3", "touch Gravity", "click pauseButton", "click restartButton", "wait 3",
+            "click pauseButton", "click exitButton");
         InOrder(o, "gravity: 0.00, 25.00", "status: Pause", "open: GameWidget, PauseWidget", "gravity: 0.00, 25.00", "physics: off",
-            "status: Game", "level: 1-1\ngravity: 0.00, 25.00", "physics: on", "level: 1-2",
-            "status: GameLoading", "level: 1-1", "status: Pause", "status: MainUI", "open: CharacterWidget", "level: none");
+            "status: Game", "level: 1-1\ngravity: 0.00, 25.00", "physics: on", "level: 1-2\ngravity: 0.00, -25.00",
+            "status: GameLoading", "level: 1-1", "gravity: 0.00, 25.00", "status: GameLoading", "status: Game\ngravity: 0.00, -25.00",
+            "status: Pause", "status: MainUI", "open: CharacterWidget", "level: none");
     }
 
     [Fact]

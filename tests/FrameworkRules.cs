@@ -113,6 +113,11 @@ public class KSpawnPoolAndKTransformRules
         var fresh = KSpawnPool.SpawnByDefault(prefab);
         Assert.NotSame(a, fresh);
         Assert.NotSame(b, fresh);
+        // A pooled copy destroyed meanwhile, as a scene load does, is skipped.
+        KSpawnPool.Despawn(fresh);
+        UnityEngine.Object.DestroyImmediate(fresh);
+        var next = KSpawnPool.SpawnByDefault(prefab);
+        Assert.True(next != null && next.activeSelf);
 
         var parent = new GameObject("Holder").transform;
         var foreign = new GameObject("Foreign");

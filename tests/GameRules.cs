@@ -109,6 +109,29 @@ public class GameRules
         KGameManager.ChangeStatus(KGameManager.GameStatusEnum.Pause);
     }
 
+    [Fact]
+    public void EachArenaCleansItsOwnObjects()
+    {
+        // Two arenas, each holding an object with a pooled mesh; the second is the active one.
+        var mesh = new GameObject("ArenaMesh");
+        UnityHost.MarkAsset(mesh);
+        var objs = new Physics2DObject[2];
+        var levels = new Physics2DLevel[2];
+        for (int i = 0; i < 2; i++)
+        {
+            levels[i] = new GameObject("Arena" + i).AddComponent<Physics2DLevel>();
+            objs[i] = new GameObject("Obj" + i).AddComponent<Physics2DObject>();
+            objs[i].gameObject.AddComponent<CircleCollider2D>();
+            objs[i].meshGO = KSpawnPool.SpawnByDefault(mesh, objs[i].transform);
+            levels[i].p2DObjDic = new Dictionary<int, Physics2DObject> { { 1, objs[i] } };
+        }
+        Physics2DLevel.P2DObjDic = levels[1].p2DObjDic;
+
+        levels[0].Clean();
+        Assert.False(objs[0].meshGO.activeSelf);
+        Assert.True(objs[1].meshGO.activeSelf);
+    }
+
     static KQuality.QualityEnum Quality(int memory, int frequency, int shader)
     {
         UnityHost.SetDevice(memory, frequency, shader);

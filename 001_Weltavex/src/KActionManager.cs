@@ -81,16 +81,17 @@ namespace Weltavex
         {
             if (_ActionDic.ContainsKey(id))
             {
-                KActionList actionList = _ActionDic[id];
-                for (int i = 0; i < actionList.list.Count; i++)
+                // A copy, so the next callback still runs when one removes itself.
+                KAction[] actions = _ActionDic[id].list.ToArray();
+                for (int i = 0; i < actions.Length; i++)
                 {
                     try
                     {
-                        actionList.list[i].method.Invoke();
+                        actions[i].method.Invoke();
                     }
                     catch (Exception e)
                     {
-                        Debug.LogError("Invoke: " + actionList.list[i].method.Method.Name + " in ActionList with ID " + id + " with Exception:");
+                        Debug.LogError("Invoke: " + actions[i].method.Method.Name + " in ActionList with ID " + id + " with Exception:");
                         Debug.LogError(e.StackTrace);
                         throw e;
                     }

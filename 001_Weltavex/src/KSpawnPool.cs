@@ -119,6 +119,11 @@ namespace Weltavex
             {
                 PrefabContainer pc = GetContainer(com.gameObject);
                 GameObject go = null;
+                // Copies destroyed while pooled, for example with their scene, are dropped first.
+                while (pc.inactiveStack.Count > 0 && KUtils.IsNull(pc.inactiveStack.Peek()))
+                {
+                    _InstanceDic.Remove(pc.inactiveStack.Pop());
+                }
                 //对象池有可利用的资源，循环利用
                 if (pc.inactiveStack.Count > 0)
                 {

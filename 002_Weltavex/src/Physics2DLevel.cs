@@ -62,9 +62,9 @@ public class Physics2DLevel : MonoBehaviour {
     public void Clean() {
         // The keys are copied first because Clean on an object may change the dictionary during
         // the loop.
-        List<int> keys = new List<int>(P2DObjDic.Keys);
+        List<int> keys = new List<int>(p2DObjDic.Keys);
         for (int i = 0; i < keys.Count; i++) {
-            P2DObjDic[keys[i]].Clean();
+            p2DObjDic[keys[i]].Clean();
         }
     }
     public void CleanForEditor() {

@@ -122,6 +122,7 @@ public class Physics2DManager : SerializedMonoBehaviour {
                 break;
             case KGameManager.GameStatusEnum.GameLoading:
                 Physics2D.autoSimulation = false;
+                _pauseGravity = Vector2.one;
                 _playerSetting = Settings.playerDic[Settings.playerType];
                 // Arenas are stacked upward and touch edge to edge. With radius × borderWidth of 5
                 // and 4, the centres are 0, 9 and 17.
@@ -158,6 +159,7 @@ public class Physics2DManager : SerializedMonoBehaviour {
                     Physics2D.gravity = Vector2.down * Settings.gravity;
                 } else {
                     Physics2D.gravity = _pauseGravity;
+                    _pauseGravity = Vector2.one;
                 }
                 Physics2D.autoSimulation = true;
                 break;

@@ -493,11 +493,12 @@ public class Physics2DObject : MonoBehaviour
         }
         
         _connectJoint = SetJointStatic(JointEnum.Distance, rig2D, target, false, false, Vector2.zero, Vector2.zero, false);
+        AnchoredJoint2D joint = _connectJoint;
         WTimerManager.AddTimer(connDuration, () =>
         {
-            if (!_connectJoint.IsNull())
+            if (!joint.IsNull())
             {
-                KTransform.SafeDestroy(_connectJoint);
+                KTransform.SafeDestroy(joint);
             }
         }, this);
     }
@@ -784,7 +785,7 @@ public class Physics2DObject : MonoBehaviour
         {
             this.EditorDelayCall(() =>
             {
-                if (density == DensityEnum.Static && Application.isPlaying)
+                if (density == DensityEnum.Static && Application.isPlaying && transform.parent.name != "Base")
                 {
                     transform.parent = transform.parent.Find("Base");
                 }

@@ -351,18 +351,21 @@ public class Physics2DPlayer : Physics2DObject
 
                 _currJ2d = _collisionJ2dList[index];
                 _currJ2d.useMotor = true;
+                HingeJoint2D j2d = _currJ2d;
                 
+                // A cramp still running leaves its motor change chain to this one.
+                WTimerManager.RemoveTimer(ref _crampChangeTimer);
                 SetMotor();
 
                 WTimerManager.AddTimer(
                     Random.Range(Physics2DManager.PlayerSettings.crampDurationL,
                         Physics2DManager.PlayerSettings.crampDurationH), () =>
                     {
-                        // _currJ2d may have been replaced by a newer cramp. This switches off
-                        // whichever joint is current when the timer fires.
-                        if (_currJ2d != null)
+                        // This cramp's own joint is switched off, even after a newer cramp has
+                        // taken _currJ2d.
+                        if (j2d != null)
                         {
-                            _currJ2d.useMotor = false;
+                            j2d.useMotor = false;
                         }
                     }, this);
 

@@ -36,10 +36,9 @@ namespace Weltavex
             Vector3[] positions = new Vector3[count];
             for (int i = 0; i < count; i++)
             {
-                // The same offset goes to x and y, so points shift along a diagonal whatever the
-                // line's direction.
+                // The offset goes across the line, along its direction turned by 90 degrees.
                 float offset = Perlin.Fbm(Time.time * speed + i * smooth, fractalLevel) * scale;
-                positions[i] = new Vector3(startPos.x + x_Dis * i + offset, startPos.y + y_Dis* i+ offset, transform.position.z);
+                positions[i] = new Vector3(startPos.x + x_Dis * i - dir.y * offset, startPos.y + y_Dis* i+ dir.x * offset, transform.position.z);
             }
             _line.SetPositions(positions);
         }

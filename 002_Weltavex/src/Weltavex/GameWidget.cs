@@ -121,10 +121,10 @@ namespace Weltavex
         {
             if (KGameManager.CurrStatus == KGameManager.GameStatusEnum.Game && !DataSaver.ControlGuide)
             {
-                // Once the player tilts the level more than 30 degrees the guide counts as learned
-                // and is never shown again. localEulerAngles is in 0 to 360, so a small negative
-                // tilt such as -10 reads as 350 and also passes.
-                if (Mathf.Abs(Physics2DLevel.CurrLevel.baseR2D.transform.localEulerAngles.z) > 30)
+                // Once the player tilts the level more than 30 degrees either way the guide counts
+                // as learned and is never shown again. localEulerAngles is in 0 to 360, so a tilt
+                // of -10 reads as 350 and is taken back to -10 first.
+                if (Mathf.Abs(Mathf.DeltaAngle(0, Physics2DLevel.CurrLevel.baseR2D.transform.localEulerAngles.z)) > 30)
                 {
                     DataSaver.ControlGuide = true;
                     finger.SetActive(false);

@@ -89,7 +89,7 @@ namespace Weltavex
 
         public override void Open(float duration = 0.5f)
         {
-            base.Open();
+            base.Open(duration);
             RandomAnim();
             RandomLight();
 
